@@ -7,7 +7,9 @@ namespace DBFView
 
     class DB
     {
-        public static DbProviderFactory dbFactory = DbProviderFactories.GetFactory("System.Data.OleDb");
+        // The provider's invariant name comes from the app config ("dbProvider"), where a build off
+        // Windows names the stand-in of stubs/; without it, the OLE DB provider of Windows.
+        public static DbProviderFactory dbFactory = DbProviderFactories.GetFactory(System.Configuration.ConfigurationManager.AppSettings["dbProvider"] ?? "System.Data.OleDb");
 
         static DbCommand cmd = null;
         public static DataTable tableSchema = null;

@@ -123,6 +123,7 @@ namespace DBFView
                 {
                     Properties.Settings.Default.folders = new StringCollection();
                 }
+                comboBoxForders.Items.AddRange(Properties.Settings.Default.folders.Cast<String>().ToArray());
 
                 // select default server
                 try {
@@ -1191,6 +1192,7 @@ namespace DBFView
             this.comboBoxQueries.FormattingEnabled = true;
             this.comboBoxQueries.Name = "comboBoxQueries";
             this.comboBoxQueries.SelectedIndexChanged += new System.EventHandler(this.comboBoxQueries_SelectedIndexChanged);
+            this.comboBoxQueries.KeyDown += new System.Windows.Forms.KeyEventHandler(this.comboBoxFilter_KeyDown);
             // 
             // richTextBoxQuery
             // 
