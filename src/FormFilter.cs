@@ -26,6 +26,9 @@ namespace DBFView
 
             InitializeComponent();
             this.Text = "Filter " + table;
+            // Made before any cell is edited: Mono makes it on the first edit of a combo cell, and
+            // the grid's rebinding then ends that edit.
+            this.BindingContext = new BindingContext();
 
             foreach (DataColumn column in schema.Columns)
             {

@@ -16,8 +16,12 @@ namespace DBFView.Tests
                 {
                     var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[FilterSchema.filterName].Value == change.column);
                     row.Cells[FilterSchema.select].Value = change.select;
-                    row.Cells[FilterSchema.filterOperation].Value = change.operation;
                     row.Cells[FilterSchema.filterValue].Value = change.value;
+                    // The operation is chosen in the cell's drop-down list, as a user does.
+                    grid.CurrentCell = row.Cells[FilterSchema.filterOperation];
+                    grid.BeginEdit(true);
+                    ((ComboBox)grid.EditingControl).SelectedItem = change.operation;
+                    grid.EndEdit();
                 }
                 ((Button)dialog.Controls[button]).PerformClick();
             };
