@@ -54,6 +54,16 @@ namespace DBFView.Tests
 
         public string Table => Path.Combine(Folder, "people.dbf");
 
+        /// <summary>Starts the program with people.dbf of the tests' folder as its saved table.</summary>
+        public static App OpenPeople()
+        {
+            var app = new App();
+            Properties.Settings.Default.folder = app.Folder;
+            Properties.Settings.Default.table = "people.dbf";
+            app.Start();
+            return app;
+        }
+
         /// <summary>Starts the program's main form and waits for its first query.</summary>
         public FormMain Start(params string[] args)
         {
@@ -69,15 +79,15 @@ namespace DBFView.Tests
             return Form;
         }
 
-        /// <summary>Pumps messages until the working indicator is off (and until holds).</summary>
-        public void Wait(Func<bool> until = null)
+        /// <summary>Pumps messages until the working indicator is off.</summary>
+        public void Wait()
         {
             var end = DateTime.Now.AddSeconds(10);
             do
             {
                 Application.DoEvents();
                 Thread.Sleep(10);
-            } while ((Control<Label>("labelWorking").Visible || until?.Invoke() == false) && DateTime.Now < end);
+            } while (Control<Label>("labelWorking").Visible && DateTime.Now < end);
         }
 
         /// <summary>A control or menu item of the form, by its field name.</summary>

@@ -29,19 +29,10 @@ namespace DBFView.Tests
             app.Wait();
         }
 
-        static App Open()
-        {
-            var app = new App();
-            Properties.Settings.Default.folder = app.Folder;
-            Properties.Settings.Default.table = "people.dbf";
-            app.Start();
-            return app;
-        }
-
         [Fact]
         public void OK_builds_and_runs_the_query_of_the_chosen_columns_and_conditions()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 Filter(app, "buttonOK", ("BORN", false, "=", null), ("ACTIVE", false, "=", null), ("AGE", true, ">", "30"));
                 Assert.Equal("SELECT NAME, AGE FROM people.dbf  WHERE AGE > 30", app.Control<RichTextBox>("richTextBoxQuery").Text);
@@ -53,7 +44,7 @@ namespace DBFView.Tests
         [Fact]
         public void Cancel_leaves_the_last_filters_and_the_dialog_starts_from_them()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 Filter(app, "buttonOK", ("NAME", true, "LIKE", "%a%"));
                 string shown = null;

@@ -51,11 +51,8 @@ namespace DBFView.Tests
         [Fact]
         public void Enter_in_the_history_runs_the_query_and_Delete_removes_it_for_good()
         {
-            using (var app = new App())
+            using (var app = App.OpenPeople())
             {
-                Properties.Settings.Default.folder = app.Folder;
-                Properties.Settings.Default.table = "people.dbf";
-                app.Start();
                 app.Query("select * from people where AGE > 30");
                 Assert.Equal(3, app.Column("RECNO").Length);
 

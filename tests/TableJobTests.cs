@@ -10,15 +10,6 @@ namespace DBFView.Tests
     /// <summary>The table jobs, through FormMain and DB as the program joins them.</summary>
     public class TableJobTests
     {
-        static App Open()
-        {
-            var app = new App();
-            Properties.Settings.Default.folder = app.Folder;
-            Properties.Settings.Default.table = "people.dbf";
-            app.Start();
-            return app;
-        }
-
         static object[] Names(string query) => DB.ExecuteQuery(query).AsEnumerable().Select(row => row["NAME"]).ToArray();
 
         [Fact]
@@ -41,7 +32,7 @@ namespace DBFView.Tests
         [Fact]
         public void The_schema_box_shows_the_columns()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 app.Control<CheckBox>("checkBoxSchema").Checked = true;
                 Assert.Equal(new object[] { "NAME", "AGE", "BORN", "ACTIVE" }, app.Column("ColumnName"));
@@ -52,7 +43,7 @@ namespace DBFView.Tests
         [Fact]
         public void Typed_selects_and_the_last_row_first_box_give_the_right_rows()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 app.Query("select NAME, AGE from people where AGE >= 31 order by AGE desc");
                 Assert.Equal(new object[] { "Carol", "Alice", "Dave" }, app.Column("NAME"));
@@ -67,7 +58,7 @@ namespace DBFView.Tests
         [Fact]
         public void Typed_update_delete_and_insert_report_the_rows_and_change_the_file()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 app.Query("UPDATE people.dbf SET AGE = 29 WHERE NAME = 'Bob'");
                 app.Query("delete from people where AGE > 40");
@@ -85,7 +76,7 @@ namespace DBFView.Tests
         [Fact]
         public void Grid_edits_new_rows_and_deletes_are_written_to_the_file()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 var grid = app.Grid;
                 grid.Rows[1].Cells["AGE"].Value = 30m;
@@ -111,7 +102,7 @@ namespace DBFView.Tests
         [Fact]
         public void Compact_all_tables_packs_away_deleted_records_and_closes_up_the_numbers()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 app.Control<ToolStripMenuItem>("compactAllTablesToolStripMenuItem").PerformClick();
                 Assert.Equal("2 tables compacted!", app.Messages.Single());
@@ -125,7 +116,7 @@ namespace DBFView.Tests
         [Fact]
         public void A_script_runs_line_by_line_and_shows_its_result()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 app.Control<CheckBox>("checkBoxScript").Checked = true;
                 app.Query("USE people; PACK");
@@ -138,7 +129,7 @@ namespace DBFView.Tests
         [Fact]
         public void F9_exports_the_result_to_csv()
         {
-            using (var app = Open())
+            using (var app = App.OpenPeople())
             {
                 app.Answer = DialogResult.No;
                 app.Control<Button>("buttonExport").PerformClick();
