@@ -205,6 +205,7 @@ namespace DBFView
                 // list.
                 command.CommandText = $"INSERT INTO {table} ({columns.TrimEnd(",")}) values ( {parameters.TrimEnd(",")} )";
                 command.ExecuteNonQuery();
+                CloseConnection(command);
 
                 // retorna RECNO ID
                 command = CreateCommand($"select top 1 recno() as Oid from {table} order by 1 desc");

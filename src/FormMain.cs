@@ -338,13 +338,14 @@ namespace DBFView
             var header = string.Join(";", columnNames.Select(name => $"\"{name}\""));
             fileLines.Add(header);
 
-            // Values are formatted by interpolation, so DBNull becomes an empty quoted field.
-            var items = resultTable.AsEnumerable().Select(row => string.Join(";", row.ItemArray.Select(val => $"\"{val}\"")));
+            // Values are formatted by interpolation, so DBNull becomes an empty quoted field, and
+            // a double quote inside a value is doubled.
+            var items = resultTable.AsEnumerable().Select(row => string.Join(";", row.ItemArray.Select(val => $"\"{val.ToString().Replace("\"", "\"\"")}\"")));
             fileLines.AddRange(items);
 
-            // The file goes to the user's Documents folder, named by pattern yy-MM-dd_hh_mm_ss. An
+            // The file goes to the user's Documents folder, named by pattern yy-MM-dd_HH_mm_ss. An
             // export within the same second overwrites the earlier file.
-            var path = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\dbfview_" + DateTime.Now.ToString("yy-MM-dd_hh_mm_ss") + ".csv";
+            var path = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\dbfview_" + DateTime.Now.ToString("yy-MM-dd_HH_mm_ss") + ".csv";
             File.WriteAllLines(path, fileLines);
             if (MessageBox.Show($"Saved to {path}. Do you want to open?", $"DBFView", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
@@ -461,9 +462,9 @@ namespace DBFView
                     // example, "select * from T" becomes "SELECT RECNO() as RECNO,* from T". The
                     // RECNO() check above is case-sensitive.
                     query = Regex.Replace(query, @"SELECT ", "SELECT RECNO() as RECNO,", RegexOptions.IgnoreCase);
-                    // The descending order is added only when the text has no uppercase "ORDER"
-                    // and the inverse box is checked. It uses the RECNO alias.
-                    if (!query.Contains("ORDER") && checkBoxInverse.Checked)
+                    // The descending order is added only when the text has no "ORDER", in any
+                    // case, and the inverse box is checked. It uses the RECNO alias.
+                    if (query.IndexOf("ORDER", StringComparison.OrdinalIgnoreCase) < 0 && checkBoxInverse.Checked)
                     {
                         query += " ORDER BY RECNO DESC";
                     }
@@ -495,7 +496,7 @@ namespace DBFView
                     }
                     else
                     {
-                        TreatException(p.Exception, "Exception executing: '" + query0);
+                        TreatException(p.Exception.InnerException, "Exception executing: '" + query0);
                     }
                     ShowProgress(false);
                 }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -873,9 +874,14 @@ namespace DBFView
                     catch (Exception exc)
                     {
                         TreatException(exc);
+                        e.Cancel = true;
                     }
                 }
                 dataGridViewMain.ClearSelection();
+            }
+            else
+            {
+                e.Cancel = true;
             }
         }
 

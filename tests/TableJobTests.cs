@@ -52,6 +52,11 @@ namespace DBFView.Tests
                 app.Control<CheckBox>("checkBoxInverse").Checked = true;
                 app.Wait();
                 Assert.Equal(new object[] { 5, 3, 2, 1 }, app.Column("RECNO"));
+
+                // The user's own order, in lower case, comes before last row first.
+                app.Query("select NAME from people order by NAME desc");
+                Assert.Equal(new object[] { "Dave", "Carol", "Bob", "Alice" }, app.Column("NAME"));
+                Assert.Empty(app.Messages);
             }
         }
 
@@ -86,9 +91,13 @@ namespace DBFView.Tests
                 grid.Rows[4].Cells["ACTIVE"].Value = true;
                 Assert.Equal(6, grid.Rows[4].Cells["RECNO"].Value);
 
-                // The event that WinForms raises when the user deletes the selected row.
+                // The event that WinForms raises when the user deletes the selected row; No keeps it.
                 grid.ClearSelection();
                 grid.Rows[0].Selected = true;
+                var deleting = new DataGridViewRowCancelEventArgs(grid.Rows[0]);
+                app.Answer = DialogResult.No;
+                app.Call(grid, "OnUserDeletingRow", deleting);
+                Assert.True(deleting.Cancel);
                 app.Answer = DialogResult.Yes;
                 app.Call(grid, "OnUserDeletingRow", new DataGridViewRowCancelEventArgs(grid.Rows[0]));
 
