@@ -181,8 +181,6 @@ namespace DBFView
             DbCommand command = null;
             try
             {
-                var DBNull = System.DBNull.Value;
-
                 string columns = "";
                 string parameters = "";
 

@@ -673,8 +673,7 @@ namespace DBFView
             FormFilter filter = new FormFilter(Properties.Settings.Default.table, DB.tableSchema, ref tableFilters);
             filter.ShowDialog();
 
-            String qr = BuildQuery();
-            richTextBoxQuery.Text = qr;
+            richTextBoxQuery.Text = BuildQuery();
             ExecuteQuery();
         }
 
