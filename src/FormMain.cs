@@ -434,7 +434,7 @@ namespace DBFView
         {
             Application.DoEvents();
 
-            String query0 = query;
+            String typedQuery = query;
 
             // Any text that contains no "SELECT" in any case runs as a non-query. Text that
             // contains it anywhere goes down the grid path.
@@ -472,8 +472,8 @@ namespace DBFView
 
                 // The query runs on a thread-pool thread, and the continuation is posted back to
                 // the UI context, so the grid and title are only touched on the UI thread. The
-                // captured query is the rewritten text. query0 keeps what the user typed for the
-                // error message.
+                // captured query is the rewritten text. typedQuery keeps what the user typed for
+                // the error message.
                 Task.Factory.StartNew<DataTable>(() => { return DB.ExecuteQuery(query); }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).ContinueWith((p) =>
                 {
                     if (p.Exception == null)
@@ -496,7 +496,7 @@ namespace DBFView
                     }
                     else
                     {
-                        TreatException(p.Exception.InnerException, "Exception executing: '" + query0);
+                        TreatException(p.Exception.InnerException, "Exception executing: '" + typedQuery);
                     }
                     ShowProgress(false);
                 }, TaskScheduler.FromCurrentSynchronizationContext());
